@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour
+{
+
+
+    void Awake()
+    {
+        // Keeps this object alive across scene loads, including the switch to MainScene.
+        DontDestroyOnLoad(gameObject);
+    }
+
+
+}
