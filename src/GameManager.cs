@@ -167,7 +167,7 @@ public class GameManager : MonoBehaviour
             int angle = 0;
             // In DEFINE mode, each angle array must hold at least as many entries as its matching
             // count.
-            if (curStageInfo.eObjArrangementWay == StageInfo.OBJARRANGEMENTWAY.DEFINE)
+            if (curStageInfo.eObjArrangementWay == StageInfo.ObjArrangementWay.MANNAL)
             {
                 angle = curStageInfo.originKnifeAngle[i];
             }
@@ -197,7 +197,7 @@ public class GameManager : MonoBehaviour
             fruitComp.rightBody.isKinematic = true;
 
             int angle = 0;
-            if (curStageInfo.eObjArrangementWay == StageInfo.OBJARRANGEMENTWAY.DEFINE)
+            if (curStageInfo.eObjArrangementWay == StageInfo.ObjArrangementWay.MANNAL)
             {
                 angle = curStageInfo.originFruitAngle[i];
             }
@@ -225,7 +225,7 @@ public class GameManager : MonoBehaviour
             monsterComp.leftBody.isKinematic = true;
             monsterComp.rightBody.isKinematic = true;
             int angle = 0;
-            if (curStageInfo.eObjArrangementWay == StageInfo.OBJARRANGEMENTWAY.DEFINE)
+            if (curStageInfo.eObjArrangementWay == StageInfo.ObjArrangementWay.MANNAL)
             {
                 angle = curStageInfo.monsterAngle[i];
             }

@@ -105,7 +105,7 @@ public class GamingPanel : MonoBehaviour
     /// </summary>
     public void RefreshStageBar()
     {
-        stageText.text = "LEVLE " + GameManager.instance.curStageID;
+        stageText.text = "LEVEL " + GameManager.instance.curStageID;
         // Six stages per cycle, with stage index 5 as the boss: stage 6 gives 5 and stage 7 gives
         // 0.
         int stageIndex = ( GameManager.instance.curStageID - 1 ) % 6;

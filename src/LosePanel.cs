@@ -108,11 +108,16 @@ public class LosePanel : MonoBehaviour
         if (Application.isEditor) 
         {
             Debug.Log("EditMode PicAd Finish");
-            IronAdManager.instance.loadInterstitial();
-            UIManager.instance.losePanel.HideLosePanel();
-            UIManager.instance.gamingPanel.ShowGamingPanel();
-            GameManager.instance.AdFinish();
+            PicAdFinish();
         }
+    }
+
+    public void PicAdFinish()
+    {
+        IronAdManager.instance.loadInterstitial();
+        UIManager.instance.losePanel.HideLosePanel();
+        UIManager.instance.gamingPanel.ShowGamingPanel();
+        GameManager.instance.AdFinish();
     }
 
     public void ShowVideoAd()
@@ -122,13 +127,18 @@ public class LosePanel : MonoBehaviour
         if (Application.isEditor) 
         {
             Debug.Log("EditMode VideoAd Finish");
-            UIManager.instance.losePanel.HideLosePanel();
-            UIManager.instance.gamingPanel.ShowGamingPanel();
-            GameManager.instance.videoHasShowed = true;
-            GameManager.instance.AdFinish();
-            GameManager.instance.playerLife = 2;
-            UIManager.instance.gamingPanel.RefreshLife();
+            VideoAdFinish();
         }
+    }
+
+    public void VideoAdFinish()
+    {
+        UIManager.instance.losePanel.HideLosePanel();
+        UIManager.instance.gamingPanel.ShowGamingPanel();
+        GameManager.instance.videoHasShowed = true;
+        GameManager.instance.AdFinish();
+        GameManager.instance.playerLife = 2;
+        UIManager.instance.gamingPanel.RefreshLife();
     }
 
     public void CancelBtnClick()

@@ -236,7 +236,7 @@ public class Target : MonoBehaviour
         foreach (var knife in knifeScripts)
             knife.TargetDestroyFall();
         //音效等级
-        if (GameManager.instance.curStageInfo.eStageType == StageInfo.StageType.NORMALSTAGE)
+        if (GameManager.instance.curStageInfo.eStageType == StageInfo.StageType.NORMAL)
         {
 
             soundPlayer.PlayOneShot(ResManager.instance.normalDestroySound); ;
