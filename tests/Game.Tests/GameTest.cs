@@ -50,7 +50,7 @@ public abstract class GameTest : IDisposable
         Launch();
         for (int i = 1; i <= 10 && Game.LoadStageInfo(i); i++)
             Game.curStageInfo.maxRollSpeed = 0;
-        Run("tap StartButton");
+        Run("tap StartButton", "wait 1");
         if (stage > 1)
             Game.RestartGame(stage);
         Run("wait 2");
