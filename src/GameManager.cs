@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour
             var knifeComp = knife.GetComponent<Knife>();
             knifeComp.knifeBody.isKinematic = true;
             int angle = 0;
-            // In DEFINE mode, each angle array must hold at least as many entries as its matching
+            // In MANNAL mode, each angle array must hold at least as many entries as its matching
             // count.
             if (curStageInfo.eObjArrangementWay == StageInfo.ObjArrangementWay.MANNAL)
             {

@@ -20,7 +20,7 @@ namespace Spine.Unity
 
     public class SkeletonAnimation : UnityEngine.MonoBehaviour
     {
-        public string initialSkinName;
+        public string initialSkinName = "";
         private Spine.AnimationState state = new Spine.AnimationState();
 
         public Spine.AnimationState AnimationState
