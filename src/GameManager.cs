@@ -370,8 +370,10 @@ public class GameManager : MonoBehaviour
 
     public void StagePassJudgement()
     {
-        // Judgement waits 0.05 s instead of running inside the hit that called it.
-        Invoke("Judge", 0.05f);
+        // Judgement waits 0.05 s instead of running inside the hit that called it, and runs once
+        // when the knife that sticks also kills a monster.
+        if (!IsInvoking("Judge"))
+            Invoke("Judge", 0.05f);
     }
 
     private void Judge()

@@ -161,8 +161,10 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Engine.Schedule(time, () => Call(methodName), this);
+            Engine.Schedule(time, () => Call(methodName), this, methodName);
         }
+
+        public bool IsInvoking(string methodName) => Engine.timers.Any(t => t.owner == this && t.method == methodName);
 
         public void CancelInvoke()
         {

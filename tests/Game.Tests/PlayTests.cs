@@ -186,6 +186,27 @@ public class StageTests : GameTest
     }
 
     [Fact]
+    public void LastKnifeKillingMonsterIsJudgedOnce()
+    {
+        StartGame(4);
+        for (int i = 0; i < 10 && Game.leftKnifeCount > 1; i++)
+            ThrowClear();
+        ThrowAt(Game.curTarget.fruitScripts.OfType<Monster>().First());
+        Run("wait 1");
+        Assert.Equal(2, Game.playerLife);
+
+        StartGame(6);
+        var monsters = Game.curTarget.fruitScripts.OfType<Monster>().ToList();
+        foreach (var monster in monsters.Skip(1))
+            ThrowAt(monster);
+        for (int i = 0; i < 10 && Game.leftKnifeCount > 1; i++)
+            ThrowClear();
+        ThrowAt(monsters[0]);
+        Run("wait 1.5", "tap EquipButton", "wait 1.5");
+        Assert.Equal(7, Game.curStageID);
+    }
+
+    [Fact]
     public void JudgeWaitsWinsOrLoses()
     {
         StartGame();
