@@ -107,7 +107,7 @@ namespace UnityEngine
                     foreach (var b in t.gameObject.components.OfType<MonoBehaviour>().Where(b => b.live).ToList())
                     {
                         b.live = false;
-                        Engine.coroutines.RemoveAll(co => co.owner == b);
+                        b.StopAllCoroutines();
                         b.Call("OnDisable");
                     }
             }
