@@ -153,7 +153,7 @@ public static class Scenes
         tip.killMonster.color = Color.clear;
         tip.monsterAlive = Txt(tip.transform, "MonsterAlive", "MONSTERS STILL ALIVE!", false);
         tip.monsterAlive.color = Color.clear;
-        tip.finialLevelTip = Txt(tip.transform, "FinalLevelTip", "ALL LEVELS CLEARED!", false).gameObject;
+        tip.finialLevelTip = Txt(result.transform, "FinalLevelTip", "ALL LEVELS CLEARED!", false).gameObject;
 
         var res = Add<ResManager>(null, "ResManager");
         res.knifePic = new List<Sprite>();

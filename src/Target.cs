@@ -124,6 +124,8 @@ public class Target : MonoBehaviour
         spinePartMainRigidbody.gravityScale = 0;
         spinePartMainRigidbody.velocity = Vector3.zero;
         isRolling = true;
+        knifeScripts.Clear();
+        fruitScripts.Clear();
         CancelInvoke();
         StopAllCoroutines();
     }
@@ -204,7 +206,7 @@ public class Target : MonoBehaviour
         soundPlayer.PlayOneShot(ResManager.instance.targetHitSound[(int)eTargetType],0.8f);
 
         // Stored knives are later dropped by BeDestroy and recovered by RecoverTarget; the list is
-        // never cleared in this class.
+        // emptied in OnDisable, when the target goes back to its pool.
         knifeScripts.Add(knife);
         GameManager.instance.StagePassJudgement();
         UIManager.instance.gamingPanel.RefreshKnifeBar();

@@ -183,6 +183,30 @@ public class StageTests : GameTest
         Assert.True(UI.resultPanel.gameObject.activeSelf);
         Assert.True(UI.tipPanel.finialLevelTip.activeSelf);
         Assert.Contains("LevelText text \"10\"", Commands.Screen());
+        Run("tap RestartButton", "wait 1");
+        Assert.DoesNotContain("FinalLevelTip", Commands.Screen());
+    }
+
+    [Fact]
+    public void ReusedTargetHoldsOnlyItsOwnKnives()
+    {
+        StartGame();
+        var first = Game.curTarget;
+        do
+        {
+            WinStage();
+            Run("wait 1");
+        }
+        while (Game.curTarget != first && Game.curStageID < 5);
+        Assert.Same(first, Game.curTarget);
+        Assert.All(Game.curTarget.knifeScripts, k => Assert.Equal(Game.curTarget.transform, k.transform.parent));
+        WinStage();
+        Run("wait 2");
+        foreach (var knife in Game.curTarget.knifeScripts)
+        {
+            var d = knife.transform.position - Game.curTarget.transform.position;
+            Assert.Equal(3.5f, System.MathF.Sqrt(d.x * d.x + d.y * d.y), 2);
+        }
     }
 
     [Fact]
