@@ -52,6 +52,7 @@ public class Attachment : MonoBehaviour
         wholeObjBody.velocity = Vector2.zero;
         leftBody.velocity = Vector2.zero;
         rightBody.velocity = Vector2.zero;
+        wholeObjBody.angularVelocity = 0;
         leftBody.gameObject.SetActive(false);
         rightBody.gameObject.SetActive(false);
         wholeObj.SetActive(true);

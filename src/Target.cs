@@ -123,7 +123,7 @@ public class Target : MonoBehaviour
         spinePartMain.position = partMainOriginPos;
         spinePartMainRigidbody.gravityScale = 0;
         spinePartMainRigidbody.velocity = Vector3.zero;
-        isRolling = true;
+        isRolling = false;
         knifeScripts.Clear();
         fruitScripts.Clear();
         CancelInvoke();
